@@ -14,7 +14,7 @@ using System.Web;
 using System.Web.Configuration;
 using System.Web.Hosting;
 using System.Web.Security;
-using GarreLix.RDB.Data.AspNetMember;
+using GarreLix.RDB.Data.MembershipPlus;
 using Trace = System.Diagnostics.Trace;
 
 #endregion

@@ -14,7 +14,7 @@ using System.Collections.Specialized;
 using System.Collections.Generic;
 using System.Linq;
 
-using GarreLix.RDB.Data.AspNetMember;  // Kindly check your namespace to reflect the one in your service reference.
+using GarreLix.RDB.Data.MembershipPlus;
 
 namespace Galrilix.Web.Security
 {

@@ -11,7 +11,7 @@ using System.Web.Hosting;
 using System.Web.Configuration;
 using System.Diagnostics;
 using System.Ext;
-using GarreLix.RDB.Data.AspNetMember;
+using GarreLix.RDB.Data.MembershipPlus;
 
 namespace Galrilix.Web.Security
 {
