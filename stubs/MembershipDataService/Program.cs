@@ -18,20 +18,28 @@ namespace MembershipDataServiceStub
 		public static void Main(string[] args)
 		{
 			var port = args.Length > 0 ? args[0] : (ConfigurationManager.AppSettings["port"] ?? "8733");
+			// each endpoint's listener holds pool threads while it waits: leave room for the requests
+			ThreadPool.SetMinThreads(64, 64);
 			var host = new ServiceHost(new DataService(), new Uri("http://127.0.0.1:" + port + "/"));
-			var binding = new BasicHttpBinding { MaxReceivedMessageSize = 16 * 1024 * 1024 };
+			// under Mono, endpoints that share one binding object never answer: each gets its own
 			foreach (var contract in typeof(DataService).GetInterfaces())
-				host.AddServiceEndpoint(contract, binding, contract.Name.Substring(1, contract.Name.Length - 2));
+				host.AddServiceEndpoint(contract, new BasicHttpBinding { MaxReceivedMessageSize = 16 * 1024 * 1024 }, contract.Name.Substring(1, contract.Name.Length - 2));
 			host.Open();
 			Console.WriteLine("Membership data service listening on http://127.0.0.1:" + port + "/");
 			if (args.Length > 1)
 			{
-				var parent = Process.GetProcessById(int.Parse(args[1]));
-				new Thread(() => { parent.WaitForExit(); Environment.Exit(0); }) { IsBackground = true }.Start();
+				var parent = int.Parse(args[1]);
+				new Thread(() => { while (IsRunning(parent)) Thread.Sleep(1000); Environment.Exit(0); }) { IsBackground = true }.Start();
 			}
 			if (Console.ReadLine() == null)
 				Thread.Sleep(Timeout.Infinite);
 			host.Close();
+		}
+
+		// Mono's WaitForExit and GetProcessById do not notice the end of a process that is not our child.
+		private static bool IsRunning(int pid)
+		{
+			return Array.Exists(Process.GetProcesses(), p => p.Id == pid);
 		}
 	}
 }
