@@ -638,6 +638,7 @@ namespace Galrilix.Web.Security
             try {
                 var profSvc = new UserProfileServiceProxy();
                 var nfoSet = new UserProfileSet();
+                if (pageSize > 0) nfoSet.PageSize_ = pageSize;
                 var qexpr = new QueryExpresion();
                 qexpr.OrderTks = new List<QToken>(new QToken[] { new QToken() { TkName = "PropName" } });
                 qexpr.FilterTks = new List<QToken>(new QToken[] {

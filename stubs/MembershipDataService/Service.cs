@@ -53,7 +53,7 @@ namespace MembershipDataServiceStub
 					if (role != null)
 					{
 						// a role goes with the roles below it and its assignments
-						foreach (Role child in store.Related(role, "Role").Where(r => ((Role)r).ParentID == role.ID).ToList())
+						foreach (var child in store.All<Role>().Where(r => r.ParentID == role.ID).ToList())
 							Delete(new[] { child });
 						store.Table(typeof(UsersInRole)).RemoveAll(x => ((UsersInRole)x).RoleID == role.ID);
 					}
