@@ -678,7 +678,7 @@ namespace Galrilix.Web.Security
                     if (pageBlock.BlockCount == 0)
                         return new ProfileInfoCollection();
                     currPage = pageBlock.Pages[pageBlock.Pages.Length - 1].LastItem;
-                    pageToRead -= pageCounter;
+                    pageToRead = pageIndex - pageCounter;
                     pageCounter += pageBlock.BlockCount;
                 }
 

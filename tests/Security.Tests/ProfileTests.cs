@@ -89,6 +89,17 @@ namespace Security.Tests
 		}
 
 		[Fact]
+		public void GetAllProfilesReachesPagesPastTheSecondPageBlock()
+		{
+			var names = Enumerable.Range(0, 21).Select(i => "vic" + i.ToString("D2")).ToArray();
+			var profiles = WithColors("/profiles-blocks", names);
+			int total;
+			var page = profiles.GetAllProfiles(ProfileAuthenticationOption.All, 20, 1, out total);
+			Assert.Equal(21, total);
+			Assert.Single(page);
+		}
+
+		[Fact]
 		public void InactiveProfilesAreCountedListedAndDeleted()
 		{
 			var profiles = WithColors("/profiles-inactive", "uma", "ulf");
