@@ -4,6 +4,7 @@ using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.ServiceModel.Configuration;
+using System.Web.Security;
 using Galrilix.Web.Security;
 using Xunit;
 
@@ -43,6 +44,14 @@ namespace Security.Tests
 			for (var i = 0; i + 1 < pairs.Length; i += 2)
 				config[pairs[i]] = pairs[i + 1];
 			return config;
+		}
+
+		public static MembershipUser CreateUser(MembershipProvider provider, string name, string question = null, string answer = null)
+		{
+			MembershipCreateStatus status;
+			var user = provider.CreateUser(name, "secret1", name + "@example.org", question, answer, true, null, out status);
+			Assert.Equal(MembershipCreateStatus.Success, status);
+			return user;
 		}
 
 		public static AspNetMembershipProvider Membership(string app, params string[] pairs)

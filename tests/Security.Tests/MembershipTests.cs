@@ -9,19 +9,11 @@ namespace Security.Tests
 	[Collection("data service")]
 	public class MembershipTests
 	{
-		static MembershipUser Create(MembershipProvider provider, string name, string question = null, string answer = null)
-		{
-			MembershipCreateStatus status;
-			var user = provider.CreateUser(name, "secret1", name + "@example.org", question, answer, true, null, out status);
-			Assert.Equal(MembershipCreateStatus.Success, status);
-			return user;
-		}
-
 		[Fact]
 		public void CreateUserThenValidateUser()
 		{
 			var provider = DataServiceFixture.Membership("/membership-create");
-			var user = Create(provider, "ann");
+			var user = DataServiceFixture.CreateUser(provider, "ann");
 			Assert.Equal("ann", user.UserName);
 			Assert.True(provider.ValidateUser("ann", "secret1"));
 			Assert.False(provider.ValidateUser("ann", "wrong12"));
@@ -32,7 +24,7 @@ namespace Security.Tests
 		public void GetUserByNameAndKeyAndNameByEmail()
 		{
 			var provider = DataServiceFixture.Membership("/membership-get");
-			var key = Create(provider, "bob").ProviderUserKey;
+			var key = DataServiceFixture.CreateUser(provider, "bob").ProviderUserKey;
 			Assert.Equal(key, provider.GetUser("bob", false).ProviderUserKey);
 			Assert.Equal("bob", provider.GetUser(key, false).UserName);
 			Assert.Equal("bob", provider.GetUserNameByEmail("bob@example.org"));
@@ -44,7 +36,7 @@ namespace Security.Tests
 		{
 			var provider = DataServiceFixture.Membership("/membership-list");
 			foreach (var name in new[] { "carl", "cora", "dan" })
-				Create(provider, name);
+				DataServiceFixture.CreateUser(provider, name);
 			int total;
 			var first = provider.GetAllUsers(0, 2, out total);
 			Assert.Equal(3, total);
@@ -60,7 +52,7 @@ namespace Security.Tests
 		{
 			var provider = DataServiceFixture.Membership("/membership-online");
 			Assert.Equal(0, provider.GetNumberOfUsersOnline());
-			Create(provider, "eve");
+			DataServiceFixture.CreateUser(provider, "eve");
 			provider.GetUser("eve", true);
 			Assert.Equal(1, provider.GetNumberOfUsersOnline());
 		}
@@ -69,8 +61,8 @@ namespace Security.Tests
 		public void UpdateUserStoresEmailAndComment()
 		{
 			var provider = DataServiceFixture.Membership("/membership-update");
-			var user = Create(provider, "fay");
-			Create(provider, "gil");
+			var user = DataServiceFixture.CreateUser(provider, "fay");
+			DataServiceFixture.CreateUser(provider, "gil");
 			user.Email = "fay@example.com";
 			user.Comment = "note";
 			provider.UpdateUser(user);
@@ -85,7 +77,7 @@ namespace Security.Tests
 		public void ChangePasswordAndQuestionAndAnswer()
 		{
 			var provider = DataServiceFixture.Membership("/membership-change", "requiresQuestionAndAnswer", "true");
-			Create(provider, "hal", "pet?", "cat");
+			DataServiceFixture.CreateUser(provider, "hal", "pet?", "cat");
 			Assert.False(provider.ChangePassword("hal", "wrong12", "secret2"));
 			Assert.True(provider.ChangePassword("hal", "secret1", "secret2"));
 			Assert.True(provider.ValidateUser("hal", "secret2"));
@@ -100,11 +92,11 @@ namespace Security.Tests
 		public void GetPasswordOnlyWhereTheFormatAllowsIt()
 		{
 			var clear = DataServiceFixture.Membership("/membership-clear", "passwordFormat", "Clear", "enablePasswordRetrieval", "true");
-			Create(clear, "ida");
+			DataServiceFixture.CreateUser(clear, "ida");
 			Assert.Equal("secret1", clear.GetPassword("ida", null));
 			Assert.True(clear.ValidateUser("ida", "secret1"));
 			var hashed = DataServiceFixture.Membership("/membership-hashed", "enablePasswordRetrieval", "true");
-			Create(hashed, "jon");
+			DataServiceFixture.CreateUser(hashed, "jon");
 			Assert.Throws<ProviderException>(() => hashed.GetPassword("jon", null));
 			Assert.Throws<NotSupportedException>(() => DataServiceFixture.Membership("/membership-hashed").GetPassword("jon", null));
 		}
@@ -113,7 +105,7 @@ namespace Security.Tests
 		public void WrongPasswordsLockOutUntilUnlocked()
 		{
 			var provider = DataServiceFixture.Membership("/membership-lock");
-			Create(provider, "kim");
+			DataServiceFixture.CreateUser(provider, "kim");
 			for (var i = 0; i < 3; i++)
 				Assert.False(provider.ValidateUser("kim", "wrong12"));
 			Assert.True(provider.GetUser("kim", false).IsLockedOut);
@@ -128,12 +120,10 @@ namespace Security.Tests
 			var provider = DataServiceFixture.Membership("/membership-delete");
 			var roles = DataServiceFixture.Roles("/membership-delete");
 			var profiles = DataServiceFixture.Profiles("/membership-delete");
-			Create(provider, "lea");
+			DataServiceFixture.CreateUser(provider, "lea");
 			roles.CreateRole("team");
 			roles.AddUsersToRoles(new[] { "lea" }, new[] { "team" });
-			var values = new System.Configuration.SettingsPropertyValueCollection();
-			values.Add(new System.Configuration.SettingsPropertyValue(new System.Configuration.SettingsProperty("FavoriteColor") { PropertyType = typeof(string) }) { PropertyValue = "red" });
-			profiles.SetPropertyValues(new System.Configuration.SettingsContext { { "UserName", "lea" }, { "IsAuthenticated", true } }, values);
+			ProfileTests.SetColor(profiles, "lea", "red");
 			Assert.True(provider.DeleteUser("lea", true));
 			int total;
 			Assert.Empty(provider.GetAllUsers(0, 10, out total));
@@ -146,7 +136,7 @@ namespace Security.Tests
 		public void CreateUserRefusesDuplicates()
 		{
 			var provider = DataServiceFixture.Membership("/membership-duplicate");
-			Create(provider, "max");
+			DataServiceFixture.CreateUser(provider, "max");
 			MembershipCreateStatus status;
 			Assert.Null(provider.CreateUser("max", "other12", "other@example.org", null, null, true, null, out status));
 			Assert.Equal(MembershipCreateStatus.DuplicateUserName, status);

@@ -2,7 +2,6 @@ using System;
 using System.Configuration;
 using System.Linq;
 using System.Web.Profile;
-using System.Web.Security;
 using Galrilix.Web.Security;
 using Xunit;
 
@@ -30,14 +29,13 @@ namespace Security.Tests
 			var profiles = DataServiceFixture.Profiles(app);
 			foreach (var user in users)
 			{
-				MembershipCreateStatus status;
-				membership.CreateUser(user, "secret1", user + "@example.org", null, null, true, null, out status);
+				DataServiceFixture.CreateUser(membership, user);
 				SetColor(profiles, user, user + "-green");
 			}
 			return profiles;
 		}
 
-		static void SetColor(AspNetProfileProvider profiles, string user, string color)
+		internal static void SetColor(AspNetProfileProvider profiles, string user, string color)
 		{
 			var values = new SettingsPropertyValueCollection();
 			var value = new SettingsPropertyValue(Properties()["FavoriteColor"]) { PropertyValue = color };

@@ -11,11 +11,7 @@ namespace Security.Tests
 		{
 			var membership = DataServiceFixture.Membership(app);
 			foreach (var name in names)
-			{
-				System.Web.Security.MembershipCreateStatus status;
-				membership.CreateUser(name, "secret1", name + "@example.org", null, null, true, null, out status);
-				Assert.Equal(System.Web.Security.MembershipCreateStatus.Success, status);
-			}
+				DataServiceFixture.CreateUser(membership, name);
 		}
 
 		[Fact]
