@@ -536,7 +536,7 @@ namespace Galrilix.Web.Security
                 if (ents.Count > 0)
                     profSvc.DeleteEntities(ctx, typ, ents.ToArray());
 
-                return ents.Count;
+                return ents.Select(ent => ent.UserID).Distinct().Count();
             }
             catch (Exception e) {
                 if (WriteExceptionsToEventLog) {
@@ -638,7 +638,6 @@ namespace Galrilix.Web.Security
             try {
                 var profSvc = new UserProfileServiceProxy();
                 var nfoSet = new UserProfileSet();
-                if (pageSize > 0) nfoSet.PageSize_ = pageSize;
                 var qexpr = new QueryExpresion();
                 qexpr.OrderTks = new List<QToken>(new QToken[] { new QToken() { TkName = "PropName" } });
                 qexpr.FilterTks = new List<QToken>(new QToken[] {
@@ -664,37 +663,14 @@ namespace Galrilix.Web.Security
                     });
                 }
 
-                totalRecords = (int)profSvc.QueryEntityCount(ctx, nfoSet, qexpr);
-
-                UserProfile currPage = null;
-                int pageCounter = 0;
-
-                UserProfilePageBlock pageBlock = null, lastPageBlock = null;
-                int pageToRead = (int)pageIndex;
-
-                while (pageCounter <= pageIndex) {
-                    lastPageBlock = pageBlock;
-                    pageBlock = profSvc.NextPageBlock(ctx, nfoSet, qexpr, currPage);
-                    if (pageBlock.BlockCount == 0)
-                        return new ProfileInfoCollection();
-                    currPage = pageBlock.Pages[pageBlock.Pages.Length - 1].LastItem;
-                    pageToRead = pageIndex - pageCounter;
-                    pageCounter += pageBlock.BlockCount;
-                }
-
-                // found the block, so read the subject information
-                var p = pageBlock.Pages[pageToRead];
-                if (pageToRead > 0)
-                    currPage = pageBlock.Pages[pageToRead - 1].LastItem;
-                else
-                    currPage = (lastPageBlock == null || lastPageBlock.Pages.Length == 0)
-                        ? null : lastPageBlock.Pages[lastPageBlock.Pages.Length - 1].LastItem;
-                var loadedProfInfos = profSvc.GetPageItems(ctx, nfoSet, qexpr, currPage);
+                // a user has a row for each property: the user, not the row, is the profile that is counted and paged
+                var users = profSvc.QueryDatabase(ctx, nfoSet, qexpr).GroupBy(prof => prof.UserID).ToList();
+                totalRecords = users.Count;
 
                 ProfileInfoCollection nfos = new ProfileInfoCollection();
 
                 ProfileInfo profInfo;
-                foreach (var prof in loadedProfInfos) {
+                foreach (var prof in users.Skip(pageIndex * pageSize).Take(pageSize).Select(user => user.First())) {
                     prof.LoadUserRef();
                     profInfo = new ProfileInfo((prof.UserRef == null ? "anonymous" : prof.UserRef.Username),
                         (prof.UserRef == null ? true : false), (prof.LastAccessTime == null ? DateTime.MinValue : prof.LastAccessTime.Value),

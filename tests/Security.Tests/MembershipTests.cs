@@ -123,7 +123,7 @@ namespace Security.Tests
 			DataServiceFixture.CreateUser(provider, "lea");
 			roles.CreateRole("team");
 			roles.AddUsersToRoles(new[] { "lea" }, new[] { "team" });
-			ProfileTests.SetColor(profiles, "lea", "red");
+			ProfileTests.SetProfile(profiles, "lea", "red", 1);
 			Assert.True(provider.DeleteUser("lea", true));
 			int total;
 			Assert.Empty(provider.GetAllUsers(0, 10, out total));

@@ -30,16 +30,18 @@ namespace Security.Tests
 			foreach (var user in users)
 			{
 				DataServiceFixture.CreateUser(membership, user);
-				SetColor(profiles, user, user + "-green");
+				SetProfile(profiles, user, user + "-green", 7);
 			}
 			return profiles;
 		}
 
-		internal static void SetColor(AspNetProfileProvider profiles, string user, string color)
+		internal static void SetProfile(AspNetProfileProvider profiles, string user, string color, int visits)
 		{
-			var values = new SettingsPropertyValueCollection();
-			var value = new SettingsPropertyValue(Properties()["FavoriteColor"]) { PropertyValue = color };
-			values.Add(value);
+			var properties = Properties();
+			var values = new SettingsPropertyValueCollection {
+				new SettingsPropertyValue(properties["FavoriteColor"]) { PropertyValue = color },
+				new SettingsPropertyValue(properties["Visits"]) { PropertyValue = visits }
+			};
 			profiles.SetPropertyValues(Context(user), values);
 		}
 
@@ -54,9 +56,11 @@ namespace Security.Tests
 			var profiles = WithColors("/profiles-values", "quin");
 			var values = profiles.GetPropertyValues(Context("quin"), Properties());
 			Assert.Equal("quin-green", values["FavoriteColor"].PropertyValue);
-			Assert.Equal(0, values["Visits"].PropertyValue);
-			SetColor(profiles, "quin", "blue");
-			Assert.Equal("blue", DataServiceFixture.Profiles("/profiles-values").GetPropertyValues(Context("quin"), Properties())["FavoriteColor"].PropertyValue);
+			Assert.Equal(7, values["Visits"].PropertyValue);
+			SetProfile(profiles, "quin", "blue", 8);
+			values = DataServiceFixture.Profiles("/profiles-values").GetPropertyValues(Context("quin"), Properties());
+			Assert.Equal("blue", values["FavoriteColor"].PropertyValue);
+			Assert.Equal(8, values["Visits"].PropertyValue);
 		}
 
 		[Fact]
