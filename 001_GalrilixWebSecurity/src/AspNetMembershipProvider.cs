@@ -359,7 +359,7 @@ namespace Galrilix.Web.Security
                         PasswordFormat = PasswordFormat.ToString(),
                         Email = email,
                         PasswordQuestion = passwordQuestion,
-                        PasswordAnswer = passwordAnswer,
+                        PasswordAnswer = passwordAnswer == null ? null : this.EncodePassword(passwordAnswer),
                         IsApproved = isApproved,
                         CreateOn = nowUtc,
                         LastPasswordChangedDate = nowUtc,
@@ -395,7 +395,7 @@ namespace Galrilix.Web.Security
 
                     var mu = GetUserFromModel(user_, member_);
 
-                    return mu;
+                    return status == MembershipCreateStatus.Success ? mu : null;
                 }
                 else
                 {
@@ -646,7 +646,7 @@ namespace Galrilix.Web.Security
                        , new QToken(){ TkName = "&&" }
                        , new QToken() { TkName = "Username" }
                        , new QToken() { TkName = "contains" }
-                       , new QToken() { TkName = "\"" + usernameToMatch + "\"" }
+                       , new QToken() { TkName = svc.FormatRepoString(usernameToMatch) }
                     })
                 };
 
@@ -697,7 +697,7 @@ namespace Galrilix.Web.Security
                        , new QToken(){ TkName = "&&" }
                        , new QToken() { TkName = "Email" }
                        , new QToken() { TkName = "contains" }
-                       , new QToken() { TkName = "\"" + emailToMatch + "\"" }
+                       , new QToken() { TkName = svc.FormatRepoString(emailToMatch) }
                     })
                 };
 
@@ -1035,7 +1035,7 @@ namespace Galrilix.Web.Security
                 FilterTks = new List<QToken>(new[] {
                            new QToken() { TkName = "Email" }
                            , new QToken() { TkName = "==" }
-                           , new QToken() { TkName = "\"" + email + "\"" }
+                           , new QToken() { TkName = svc.FormatRepoString(email) }
                     })
             };
 
@@ -1087,6 +1087,8 @@ namespace Galrilix.Web.Security
 
                 var result_ = memProxy_.ConstraintQuery(cctx_, new UserAppMemberSet(), relations_, null);
                 var member_ = result_.FirstOrDefault();
+                if (member_ == null)
+                    return;
 
                 int changes = 0;
                 int memberChanges = 0;
@@ -1101,7 +1103,7 @@ namespace Galrilix.Web.Security
                                new QToken() { TkName = "Username" }
                             }),
                             FilterTks = new List<QToken>(new[] { 
-                               new QToken() { TkName = "Email == \"" + user.Email + "\"" }
+                               new QToken() { TkName = "Email == " + svc.FormatRepoString(user.Email) }
                         })
                         };
 
@@ -1265,7 +1267,7 @@ namespace Galrilix.Web.Security
                 var user_ = users_[0];
                 user_.PasswordQuestion = newPwdQuestion;
                 user_.IsPasswordQuestionModified = true;
-                user_.PasswordAnswer = newPwdAnswer;
+                user_.PasswordAnswer = newPwdAnswer == null ? null : this.EncodePassword(newPwdAnswer);
                 user_.IsPasswordAnswerModified = true;
 
                 proxy_.AddOrUpdateEntities(cctx_, new UserSet(), users_.ToArray());
@@ -1357,7 +1359,7 @@ namespace Galrilix.Web.Security
                      *      -Call update transaction save user's encodedPwd to DB
                      */
                 #endregion
-                if (answer != user.PasswordAnswer && RequiresQuestionAndAnswer)
+                if (RequiresQuestionAndAnswer && !CheckPassword(answer, user.PasswordAnswer, user.PasswordFormat))
                 {
                     cctx_.DirectDataAccess = true;
                     UpdateFailureCount(cctx_, user, "passwordAnswer");
@@ -1366,6 +1368,10 @@ namespace Galrilix.Web.Security
                 }
 
                 memRecord = memsvc_.LoadEntityByKey(cctx_, app.ID, user.ID);
+                if (memRecord == null)
+                {
+                    throw new MembershipPasswordException("User not found, or user is locked out. Password not Reset.");
+                }
                 if (memRecord.MemberStatus != memMeta_.MemberStatusValues[0])
                 {
                     throw new MembershipPasswordException("User is in membership state of '" + memRecord.MemberStatus

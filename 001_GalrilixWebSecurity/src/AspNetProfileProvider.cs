@@ -654,7 +654,7 @@ namespace Galrilix.Web.Security
                 if (usernameToMatch != null) {
                     qexpr.FilterTks.AddRange(new QToken[] { new QToken() {TkName = "&&"},
                         new QToken() { TkName = "UserRef."}, new QToken() { TkName = "Username"},
-                        new QToken() { TkName = "contains" }, new QToken() { TkName = "\""+usernameToMatch+"\"" }
+                        new QToken() { TkName = "contains" }, new QToken() { TkName = svc.FormatRepoString(usernameToMatch) }
                     });
                 }
                 if (userInactiveSinceDate != null) {

@@ -198,7 +198,7 @@ namespace Galrilix.Web.Security
                     }
                 }
 
-                return true;
+                return role != null;
             }
             catch (Exception e)
             {
@@ -259,8 +259,7 @@ namespace Galrilix.Web.Security
             {
                 if (WriteExceptionsToEventLog)
                     WriteToEventLog(e, "AddUsersToRoles");
-                else
-                    throw e;
+                throw e;
             }
         }
 

@@ -193,6 +193,15 @@ public class AspNetMemberServiceProxy : ClientBase<IAspNetMemberService2>, IAspN
 		return "\"" + d.ToUniversalTime().ToString("o", System.Globalization.CultureInfo.InvariantCulture) + "\"";
 	}
 
+	/// <summary>
+	/// Writes a string as a query token value, quoted, with each backslash and quote in it escaped by
+	/// a backslash, so the service reads it as one value.
+	/// </summary>
+	public string FormatRepoString(string value)
+	{
+		return "\"" + (value ?? "").Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
+	}
+
 	private void HandleError(Exception ex)
 	{
 		if(DelHandleError != null) {DelHandleError(ex);}

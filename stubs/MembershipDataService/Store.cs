@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using GarreLix.RDB.Data.MembershipPlus;
 
 namespace MembershipDataServiceStub
@@ -174,7 +175,8 @@ namespace MembershipDataServiceStub
 	/// <summary>
 	/// Evaluates a filter written in query tokens: Field op value, joined by &amp;&amp; and || (and
 	/// binding tighter), with parentheses; a token such as "UserAppMember." or "UserRef." before a
-	/// comparison applies it to the related entities or to the referenced one.
+	/// comparison applies it to the related entities or to the referenced one. A quoted value escapes a
+	/// quote or backslash in it with a backslash.
 	/// </summary>
 	public class Filter
 	{
@@ -193,7 +195,9 @@ namespace MembershipDataServiceStub
 				if (char.IsWhiteSpace(c)) { i++; continue; }
 				if (c == '"')
 				{
-					int j = text.IndexOf('"', i + 1);
+					int j = i + 1;
+					while (text[j] != '"')
+						j += text[j] == '\\' ? 2 : 1;
 					tks.Add(text.Substring(i, j - i + 1));
 					i = j + 1;
 				}
@@ -326,7 +330,7 @@ namespace MembershipDataServiceStub
 		{
 			if (tk == "null")
 				return null;
-			var s = tk.StartsWith("\"") ? tk.Substring(1, tk.Length - 2) : tk;
+			var s = tk.StartsWith("\"") ? Regex.Replace(tk.Substring(1, tk.Length - 2), @"\\(.)", "$1") : tk;
 			var u = Nullable.GetUnderlyingType(t) ?? t;
 			if (u == typeof(DateTime))
 				return DateTime.Parse(s, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal);

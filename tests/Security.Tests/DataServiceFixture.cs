@@ -61,10 +61,10 @@ namespace Security.Tests
 			return provider;
 		}
 
-		public static AspNetRoleProvider Roles(string app)
+		public static AspNetRoleProvider Roles(string app, params string[] pairs)
 		{
 			var provider = new AspNetRoleProvider();
-			provider.Initialize("AspNetRoleProvider", Settings(app));
+			provider.Initialize("AspNetRoleProvider", Settings(app, pairs));
 			return provider;
 		}
 

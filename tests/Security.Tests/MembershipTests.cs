@@ -29,6 +29,12 @@ namespace Security.Tests
 			Assert.Equal("bob", provider.GetUser(key, false).UserName);
 			Assert.Equal("bob", provider.GetUserNameByEmail("bob@example.org"));
 			Assert.Null(provider.GetUser("nobody", false));
+			MembershipCreateStatus status;
+			provider.CreateUser("cy", "secret1", "\"cy lee\"@example.org", null, null, true, null, out status);
+			Assert.Equal(MembershipCreateStatus.Success, status);
+			Assert.Equal("cy", provider.GetUserNameByEmail("\"cy lee\"@example.org"));
+			int total;
+			Assert.Equal(new[] { "cy" }, provider.FindUsersByEmail("\"cy lee\"", 0, 10, out total).Cast<MembershipUser>().Select(u => u.UserName));
 		}
 
 		[Fact]
@@ -71,6 +77,10 @@ namespace Security.Tests
 			Assert.Equal("note", stored.Comment);
 			user.Email = "gil@example.org";
 			Assert.Throws<NotSupportedException>(() => provider.UpdateUser(user));
+			user.Email = "\"fay lee\"@example.com";
+			provider.UpdateUser(user);
+			Assert.Equal("\"fay lee\"@example.com", provider.GetUser("fay", false).Email);
+			DataServiceFixture.Membership("/membership-update-other").UpdateUser(user);
 		}
 
 		[Fact]
@@ -99,6 +109,10 @@ namespace Security.Tests
 			DataServiceFixture.CreateUser(hashed, "jon");
 			Assert.Throws<ProviderException>(() => hashed.GetPassword("jon", null));
 			Assert.Throws<NotSupportedException>(() => DataServiceFixture.Membership("/membership-hashed").GetPassword("jon", null));
+			var encrypted = DataServiceFixture.Membership("/membership-encrypted", "passwordFormat", "Encrypted", "enablePasswordRetrieval", "true", "requiresQuestionAndAnswer", "true");
+			DataServiceFixture.CreateUser(encrypted, "ivo", "pet?", "cat");
+			Assert.Equal("secret1", encrypted.GetPassword("ivo", "cat"));
+			Assert.Throws<MembershipPasswordException>(() => encrypted.GetPassword("ivo", "dog"));
 		}
 
 		[Fact]

@@ -58,6 +58,7 @@ namespace Security.Tests
 			Assert.Throws<ProviderException>(() => roles.DeleteRole("desk", true));
 			Assert.True(roles.RoleExists("desk"));
 			Assert.Throws<ProviderException>(() => roles.AddUsersToRoles(new[] { "pam" }, new[] { "missing" }));
+			Assert.Throws<ProviderException>(() => DataServiceFixture.Roles("/roles-rules", "writeExceptionsToEventLog", "true").AddUsersToRoles(new[] { "pam" }, new[] { "missing" }));
 			Assert.Throws<ProviderException>(() => roles.AddUsersToRoles(new[] { "pam" }, new[] { "" }));
 			Assert.Throws<ArgumentException>(() => roles.AddUsersToRoles(new[] { "pam,bob" }, new[] { "desk" }));
 			Assert.Throws<ArgumentException>(() => roles.AddUsersToRoles(new[] { "nobody" }, new[] { "desk" }));
