@@ -55,11 +55,10 @@ namespace GarreLix.RDB.Data.MembershipPlus
 
 		public bool IsTheSameAs(CommunicationSetConstraints constraints)
 		{
-			// All three wrappers must be set on both objects, because each KeyValue pair is read
-			// and compared in turn.
-			return this.ApplicationIDWrap.KeyValue == constraints.ApplicationIDWrap.KeyValue &&
-			this.TypeIDWrap.KeyValue == constraints.TypeIDWrap.KeyValue &&
-			this.UserIDWrap.KeyValue == constraints.UserIDWrap.KeyValue;
+			// Each KeyValue pair is compared in turn; an absent wrapper matches only an absent one.
+			return this.ApplicationIDWrap?.KeyValue == constraints.ApplicationIDWrap?.KeyValue &&
+			this.TypeIDWrap?.KeyValue == constraints.TypeIDWrap?.KeyValue &&
+			this.UserIDWrap?.KeyValue == constraints.UserIDWrap?.KeyValue;
 		} // IsTheSameAs
 	}
 }

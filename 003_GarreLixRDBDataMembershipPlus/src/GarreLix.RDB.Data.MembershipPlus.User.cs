@@ -1323,15 +1323,15 @@ namespace GarreLix.RDB.Data.MembershipPlus
 		public override string ToString()
 		{
 			var stringResult = new System.Text.StringBuilder();
-			stringResult.Append("\r\n----===== [[User]] =====----\r\n  ID = '" + this.ID + "'\r\n  Password = '" + this.Password + "'");
+			stringResult.Append("\r\n----===== [[User]] =====----\r\n  ID = '" + this.ID + "'\r\n  Password = '*****'");
 			if(IsPasswordModified) stringResult.Append(" (modified)"); else stringResult.Append(" (unchanged)");
 			stringResult.Append($"\r\n  PasswordFormat = '" + this.PasswordFormat + "'");
 			if(IsPasswordFormatModified) stringResult.Append(" (modified)"); else stringResult.Append(" (unchanged)");
 			stringResult.Append($"\r\n  PasswordQuestion = '" + ((this.PasswordQuestion != null) ? this.PasswordQuestion : "null") + "'");
 			if(IsPasswordQuestionModified) stringResult.Append(" (modified)"); else stringResult.Append(" (unchanged)");
-			stringResult.Append($"\r\n  PasswordAnswer = '" + ((this.PasswordAnswer != null) ? this.PasswordAnswer : "null") + "'");
+			stringResult.Append($"\r\n  PasswordAnswer = '" + ((this.PasswordAnswer != null) ? "*****" : "null") + "'");
 			if(IsPasswordAnswerModified) stringResult.Append(" (modified)"); else stringResult.Append(" (unchanged)");
-			stringResult.Append($"\r\n  PasswordSalt = '" + this.PasswordSalt + "'");
+			stringResult.Append($"\r\n  PasswordSalt = '*****'");
 			if(IsPasswordSaltModified) stringResult.Append(" (modified)"); else stringResult.Append(" (unchanged)");
 			stringResult.Append($"\r\n  FirstName = '" + ((this.FirstName != null) ? this.FirstName : "null") + "'");
 			if(IsFirstNameModified) stringResult.Append(" (modified)"); else stringResult.Append(" (unchanged)");

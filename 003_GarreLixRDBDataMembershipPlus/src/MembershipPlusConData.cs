@@ -280,6 +280,7 @@ namespace GarreLix.RDB.Data.MembershipPlus
                 }
                 return this._rootEntities; 
             }
+            set => this._rootEntities = value;
         }
         [DataMemberAttribute]
         public Application_Set Application_s

@@ -46,9 +46,9 @@ namespace GarreLix.RDB.Data.MembershipPlus
 
 		public bool IsTheSameAs(UserDetailSetConstraints constraints)
 		{
-			// Both wrappers must be set on both objects, because every KeyValue is read.
-			return this.ApplicationIDWrap.KeyValue == constraints.ApplicationIDWrap.KeyValue &&
-			this.UserIDWrap.KeyValue == constraints.UserIDWrap.KeyValue;
+			// Every KeyValue is compared; an absent wrapper matches only an absent one.
+			return this.ApplicationIDWrap?.KeyValue == constraints.ApplicationIDWrap?.KeyValue &&
+			this.UserIDWrap?.KeyValue == constraints.UserIDWrap?.KeyValue;
 		} // IsTheSameAs
 	}
 }

@@ -482,7 +482,7 @@ namespace GarreLix.RDB.Data.MembershipPlus
 		/// </summary>
 		public void UpdateChanges(UsersInRole newdata)
 		{
-			// Only SubPriority and LastModified are compared and copied. Flags are set on a
+			// Only SubPriority, LastModified and AdminID are compared and copied. Flags are set on a
 			// difference and never cleared. For example, new SubPriority 2 against a current 1
 			// gives a count of 1, so IsEntityChanged becomes true, and equal data sets it false.
 			int changeCount = 0;
@@ -497,6 +497,13 @@ namespace GarreLix.RDB.Data.MembershipPlus
 			{
 				this.LastModified = newdata.LastModified;
 				this.IsLastModifiedModified = true;
+				changeCount++;
+			}
+
+			if (this.AdminID != newdata.AdminID)
+			{
+				this.AdminID = newdata.AdminID;
+				this.IsAdminIDModified = true;
 				changeCount++;
 			}
 

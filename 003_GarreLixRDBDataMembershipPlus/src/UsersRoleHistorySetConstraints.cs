@@ -48,10 +48,11 @@ namespace GarreLix.RDB.Data.MembershipPlus
 
         public bool IsTheSameAs(UsersRoleHistorySetConstraints constraints)
         {
-            // Only the three key values are compared; ItemCount plays no part.
-            return this.OperatorIDWrap.KeyValue == constraints.OperatorIDWrap.KeyValue 
-                && this.RoleIDWrap.KeyValue == constraints.RoleIDWrap.KeyValue
-                && this.UserIDWrap.KeyValue == constraints.UserIDWrap.KeyValue;
+            // Only the three key values are compared, an absent wrap matching only an absent one;
+            // ItemCount plays no part.
+            return this.OperatorIDWrap?.KeyValue == constraints.OperatorIDWrap?.KeyValue 
+                && this.RoleIDWrap?.KeyValue == constraints.RoleIDWrap?.KeyValue
+                && this.UserIDWrap?.KeyValue == constraints.UserIDWrap?.KeyValue;
         }
     }
 
