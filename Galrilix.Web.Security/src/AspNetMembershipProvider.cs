@@ -800,10 +800,10 @@ namespace Galrilix.Web.Security
 
             var user_ = users_[0];
             var password = user_.Password;
-            var passwordAnswer2 = user_.PasswordAnswer;
+            var passwordAnswer = user_.PasswordAnswer;
 
 
-            if (RequiresQuestionAndAnswer && !CheckPassword(answer, passwordAnswer2, user_.PasswordFormat))
+            if (RequiresQuestionAndAnswer && !CheckPassword(answer, passwordAnswer, user_.PasswordFormat))
             {
                 #region code comments
                 /* 
@@ -926,8 +926,7 @@ namespace Galrilix.Web.Security
                     isLocked = member_.MemberStatus != (new UserAppMemberSet().MemberStatusValues[0]);
                     if (isLocked)
                     {
-                        if (((DateTime?)member_.LastStatusChange).HasValue)
-                            lastLockedOutTime = (DateTime)member_.LastStatusChange;
+                        lastLockedOutTime = member_.LastStatusChange;
                     }
                     break;
                 }
@@ -936,8 +935,8 @@ namespace Galrilix.Web.Security
             {
                 isLocked = member.MemberStatus != (new UserAppMemberSet().MemberStatusValues[0]);
 
-                if (isLocked && ((DateTime?)member.LastStatusChange).HasValue)
-                    lastLockedOutTime = (DateTime)member.LastStatusChange;
+                if (isLocked)
+                    lastLockedOutTime = member.LastStatusChange;
             }
 
 
@@ -1503,7 +1502,7 @@ namespace Galrilix.Web.Security
                     windowStart = u.FailedPasswordAnswerAttemptWindowStart ?? DateTime.MinValue;
                 }
 
-                var windowEnd = windowStart.AddMinutes((double)PasswordAttemptWindow);
+                var windowEnd = windowStart.AddMinutes(PasswordAttemptWindow);
 
                 // there is no failure count OR the attempt window is over: restart the count
                 if (failureCount == 0 || DateTime.UtcNow > windowEnd)
@@ -1554,17 +1553,17 @@ namespace Galrilix.Web.Security
                              *      -Execute a save transaction
                              */
                         #endregion
-                        var Usmetadata = new UserAppMemberSet();
+                        var memMeta_ = new UserAppMemberSet();
 
                         var member_ = umsvc_.LoadEntityByKey(cctx, app.ID, u.ID);
                         if (member_ != null)
                         {
-                            member_.MemberStatus = Usmetadata.MemberStatusValues[2];
+                            member_.MemberStatus = memMeta_.MemberStatusValues[2];
                             member_.IsMemberStatusModified = true;
                             member_.LastStatusChange = DateTime.UtcNow;
                             member_.IsLastStatusChangeModified = true;
 
-                            umsvc_.AddOrUpdateEntities(cctx, Usmetadata, new[] { member_ });
+                            umsvc_.AddOrUpdateEntities(cctx, memMeta_, new[] { member_ });
                         }
                     }
                     else
@@ -1729,8 +1728,6 @@ namespace Galrilix.Web.Security
 
         private void WriteToEventLog(Exception e, string action)
         {
-            var cctx_ = _cctx.CreateCopy();
-
             var message = "An exception occurred communicating with the data source.\n\n";
             message += "Action: " + action;
 

@@ -253,9 +253,9 @@ namespace Galrilix.Web.Security
                         UserProfile profInfo = new UserProfile();
                         profInfo.PropName = prpFromSS.Name;
                         profInfo.ApplicationID = app.ID;
-                        profInfo.UserID = (usr == null ? (String)null : usr.ID);
-                        profInfo.TypeID = ((UserProfileType)profTyp).ID;
-                        profInfo.UserProfileTypeRef = (UserProfileType)profTyp;
+                        profInfo.UserID = (usr == null ? null : usr.ID);
+                        profInfo.TypeID = profTyp.ID;
+                        profInfo.UserProfileTypeRef = profTyp;
                         profInfo.LastAccessTime = DateTime.UtcNow;
                         profInfo.LastUpdateTime = profInfo.LastAccessTime;
 
@@ -333,13 +333,13 @@ namespace Galrilix.Web.Security
                                         nfo.StringValue = null;
                                         nfo.IsStringValueModified = true;
                                         nfo.IsStringValueLoaded = true;
-                                        nfo.BinaryValue = (prop.SerializedValue == null) ? (Byte[])null : (Byte[])prop.SerializedValue;
+                                        nfo.BinaryValue = (prop.SerializedValue == null) ? null : (Byte[])prop.SerializedValue;
                                         nfo.IsBinaryValueModified = true;
                                         nfo.IsBinaryValueLoaded = true;
                                         break;
                                     case SettingsSerializeAs.String:
                                     case SettingsSerializeAs.Xml:
-                                        nfo.StringValue = (prop.SerializedValue == null) ? (String)null : prop.SerializedValue as string;
+                                        nfo.StringValue = (prop.SerializedValue == null) ? null : prop.SerializedValue as string;
                                         nfo.IsStringValueModified = true;
                                         nfo.IsStringValueLoaded = true;
                                         nfo.BinaryValue = null;
@@ -373,12 +373,12 @@ namespace Galrilix.Web.Security
                         profTyp = new UserProfileType();
                         profTyp.SerializeType = typ;
                         profTyp.ClrType = prop.Property.PropertyType.FullName;
-                        nfo.UserProfileTypeRef = (UserProfileType)profTyp;
+                        nfo.UserProfileTypeRef = profTyp;
                     } else
                         nfo.TypeID = profTyp.ID;
 
                     nfo.ApplicationID = app.ID;
-                    nfo.UserID = (usr == null ? (String)null : usr.ID);
+                    nfo.UserID = (usr == null ? null : usr.ID);
                     nfo.PropName = prop.Property.Name;
 
                     switch (prop.Property.SerializeAs) {
@@ -386,14 +386,14 @@ namespace Galrilix.Web.Security
                             nfo.StringValue = null;
                             nfo.IsStringValueModified = true;
                             nfo.IsStringValueLoaded = true;
-                            nfo.BinaryValue = (prop.SerializedValue == null) ? (Byte[])null : (Byte[])prop.SerializedValue;
+                            nfo.BinaryValue = (prop.SerializedValue == null) ? null : (Byte[])prop.SerializedValue;
                             nfo.IsBinaryValueModified = true;
                             nfo.IsBinaryValueLoaded = true;
                             break;
                         case SettingsSerializeAs.String:
                         case SettingsSerializeAs.Xml:
                         case SettingsSerializeAs.ProviderSpecific:
-                            nfo.StringValue = (prop.SerializedValue == null) ? (String)null : prop.SerializedValue as string;
+                            nfo.StringValue = (prop.SerializedValue == null) ? null : prop.SerializedValue as string;
                             nfo.IsStringValueModified = true;
                             nfo.IsStringValueLoaded = true;
                             nfo.BinaryValue = null;

@@ -599,8 +599,6 @@ namespace Galrilix.Web.Security
 
         private void WriteToEventLog(Exception e, string action)
         {
-            var cctx = this._cctx.CreateCopy();
-
             string message = "An exception occurred communicating with the data source.\n\n";
             message += "Action: " + action;
             
