@@ -480,7 +480,7 @@ namespace Galrilix.Web.Security
                                                                 new QToken() {TkName = "&&"},
                                                                 new QToken() {TkName = "Username"},
                                                                 new QToken() {TkName = "contains"},
-                                                                new QToken() {TkName = "\""+usernameToMatch+"\""}
+                                                                new QToken() {TkName = svc.FormatRepoString(usernameToMatch)}
             });
             var users = userProxy.QueryDatabase(cctx, new UserSet(), expr);
 

@@ -43,6 +43,7 @@ namespace Security.Tests
 			Assert.True(roles.IsUserInRole("nia", "crew"));
 			Assert.False(roles.IsUserInRole("nia", "crew.deck"));
 			Assert.Equal(new[] { "nia" }, roles.FindUsersInRole("crew", "ni"));
+			Assert.Empty(roles.FindUsersInRole("crew", "n\"i"));
 			roles.RemoveUsersFromRoles(new[] { "nia" }, new[] { "crew" });
 			Assert.False(roles.IsUserInRole("nia", "crew"));
 			Assert.Empty(roles.GetRolesForUser("nia"));
